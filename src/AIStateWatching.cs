@@ -108,7 +108,7 @@ public class AIStateWatching : MonoBehaviour
 			}
 		}
 		transform.LookAt(thePlayer.transform);
-		checkUpdateCurrent -= timeToCheck;
+		checkUpdateCurrent -= Time.deltaTime;
 		if (checkUpdateCurrent < 0f)
 		{
 			doWatch();

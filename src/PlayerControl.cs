@@ -114,9 +114,9 @@ using Boo.Lang.Runtime;
 			PlayerCamera = ((PlayerCamera)(MainCamera.GetComponent("PlayerCamera")));
 			CharAnim.setIdle(1);
 			
-			// Starts one unit ahead so the first faceSomewhere keeps the spawn facing, not a
+			// Starts one unit behind so the first faceSomewhere keeps the spawn facing, not a
 			// zero-length look direction.
-			lastPosition = transform.position + transform.forward;
+			lastPosition = transform.position - transform.forward;
 			
 			UnityRuntimeServices.Invoke(MainCamera.GetComponent("DisplayPUP"), "setPUPS", new object[] {numPups}, typeof(MonoBehaviour));
 			
@@ -399,7 +399,7 @@ using Boo.Lang.Runtime;
 	
 	<p>If: hitBy is 0 (jab) and the player is blocking, play the block anim, raise the player velocity and return (exit the function). Otherwise deduct jabDamage from player health, ragdoll briefly, play the hit anim and knock the player back.</p>
 	
-	<p>If: hitBy is 1 or 2, deduct jabDamage, ragdoll and play the matching anim. Hit 2 also launches and spins the player.</p>
+	<p>If: hitBy is 1 or 2, deduct hookDamage or uppercutDamage, ragdoll and play the matching anim. Hit 2 also launches and spins the player.</p>
 	
 	<p>Then: the health display is updated. Unless hitBy is 4, a damage ball is instantiated between the fist and the player, the music dips and the alarm sounds below 30 health. At 0 health or less, the dead player is spawned, the music stops, the ending bell rings and the player is destroyed.</p>
 	
@@ -468,14 +468,14 @@ using Boo.Lang.Runtime;
 			}
 			
 			if (hitBy == 1){
-				PlayerControl.health = PlayerControl.health - jabDamage;
+				PlayerControl.health = PlayerControl.health - hookDamage;
 				CharAnim.setRagdoll(0.8f);
 				CharAnim.doAnim(4);
 				OverseeEnemies.decreasePlayerVelocity(1);
 			}
 			
 			if (hitBy == 2){
-				PlayerControl.health = PlayerControl.health - jabDamage;
+				PlayerControl.health = PlayerControl.health - uppercutDamage;
 				float yVel = ((Vector3)(rigidbody.velocity)).y + 10;
 				Vector3 rigidVec = rigidbody.velocity;
 				rigidVec.y = yVel;

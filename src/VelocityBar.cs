@@ -39,8 +39,6 @@ using Boo.Lang;
 		/**<p>While in hyperspeed, animates the velocity up and down by animVel. Otherwise deducts velocity based on loss per second and deltatime (so the frame rate doesn't affect velocity loss.) If velocity is above 100% or below 0%, clamps it. Calls setBar to reflect this.</p>**/
 		public virtual void  Update (){
 			if (OverseeEnemies.inHyperspeed){
-				OverseeEnemies.velocityPercentFull = 0;
-				
 				// The bar moves at 3 per second, so each sweep between 0 and 1 takes about a third
 				// of a second.
 				if (isAscending){
@@ -75,9 +73,9 @@ using Boo.Lang;
 			barFiller.transform.localScale = (new Vector3((OverseeEnemies.velocityPercentFull * barSize), barFiller.transform.localScale.y, barFiller.transform.localScale.z));
 			
 			// Assumes the filler is centred on its pivot. With a velocity of 0.5 and a barSize of
-			// 2, the scale is 1 and the bar shifts by 0.5, so its left edge stays at barStartX -
+			// 2, the scale is 1 and the bar shifts left by 0.5, so its left edge stays at barStartX -
 			// 1.
-			barFiller.transform.localPosition = (new Vector3(((1- OverseeEnemies.velocityPercentFull)/2*barSize + barStartX), barFiller.transform.localPosition.y, barFiller.transform.localPosition.z));
+			barFiller.transform.localPosition = (new Vector3((barStartX - (1- OverseeEnemies.velocityPercentFull)/2*barSize), barFiller.transform.localPosition.y, barFiller.transform.localPosition.z));
 			
 		}
 	}
