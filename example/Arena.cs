@@ -57,7 +57,9 @@ public static class Arena
 		oversee.evilTorsoTell = Tell("Evil Torso Tell");
 
 		GameObject player = Fighter("Player", "Player");
-		new GameObject("Snitch").AddComponent<SnitchFollowPlayer>().target = player.transform;
+		GameObject snitch = new GameObject("Snitch");
+		snitch.transform.position = new Vector3(4, 3, 4);
+		snitch.AddComponent<SnitchFollowPlayer>().target = player.transform;
 		GameObject shoveBall = new GameObject("Shove Ball");
 		shoveBall.transform.position = new Vector3(20, 0, 0);
 		Collider shove = shoveBall.AddComponent<Collider>();
@@ -101,6 +103,9 @@ public static class Arena
 			AIGlobals enemy = nearest.GetComponent<AIGlobals>();
 			text += string.Format("nearest {0:0.0} away, {1}, health {2:0} | ", Vector3.Distance(nearest.transform.position, from), stateNames[(int)enemy.AIState], enemy.health);
 		}
+		GameObject pup = GameObject.Find("PowerUp");
+		if (pup)
+			text += "power-up lying at " + pup.transform.position + " | ";
 		int pups = GameObject.FindWithTag("MainCamera").GetComponent<DisplayPUP>().pupIcons.Count(icon => icon.active);
 		text += string.Format("fill {0:0.00} | power-ups {1}/4 | hyperspeed {2} | sounds: ", oversee.velocityPercentFull, pups, oversee.inHyperspeed ? "ON" : "off");
 		text += Host.sounds.Count == 0 ? "none" : string.Join(", ", Host.sounds.GroupBy(s => s).Select(s => s.Count() > 1 ? s.Key + " x" + s.Count() : s.Key));

@@ -164,6 +164,7 @@ public class FightTests
 		enemy.GetComponent<CharAnim>().doAnim(0);
 		for (int i = 0; i < 200 && PlayerHealth == 100; i++) Host.Step();
 		Assert.Equal(84, PlayerHealth);
+		Assert.Equal(0.84f, Play.Player.transform.Find("Torso").Find("HealthBar").localScale.x, 4);
 		Assert.Equal(0.3f, music.volume);
 		Assert.NotNull(GameObject.Find("Player Damage Ball"));
 		Assert.DoesNotContain("dyingAlarm", Host.sounds);

@@ -19,6 +19,8 @@ public class PlayerTests
 		Play.Load();
 		Play.Clear();
 		Play.Frames(1);
+		// Standing still keeps the spawn facing.
+		Assert.True(Play.Player.transform.forward.z > 0.99f);
 		float walking = Walked(30, "w");
 		Transform player = Play.Player.transform;
 		Assert.True(player.position.z > 0.5f && System.Math.Abs(player.position.x) < 0.01f);
