@@ -25,8 +25,9 @@ public static class Arena
 		camera.AddComponent<PlayerCamera>();
 		camera.AddComponent<DisplayPUP>().pupIcons = Enumerable.Range(0, 4).Select(i => Child(camera, "PUP" + (i + 1), new Vector3(i - 1.5f, 3, 8))).ToArray();
 		GameObject bar = Child(camera, "VelocityBar", new Vector3(0, 3.5f, 8));
-		bar.AddComponent<VelocityBar>().barFiller = Child(bar, "BarFiller", new Vector3(0, 0, 0)).transform;
-		bar.GetComponent<VelocityBar>().barFiller.localScale = new Vector3(4, 0.2f, 0.1f);
+		Transform filler = Child(bar, "BarFiller", new Vector3(0, 0, 0)).transform;
+		filler.localScale = new Vector3(4, 0.2f, 0.1f);
+		bar.AddComponent<VelocityBar>().barFiller = filler;
 
 		GameObject world = new GameObject("World") { tag = "World" };
 		world.AddComponent<AudioSource>();
@@ -38,9 +39,7 @@ public static class Arena
 		oversee.enemyEvilPrefab = Prefab(evil).transform;
 		GameObject pup = new GameObject("PowerUp");
 		pup.AddComponent<Rigidbody>();
-		Collider pupCollider = pup.AddComponent<Collider>();
-		pupCollider.center = new Vector3(0, 0.5f, 0);
-		pupCollider.isTrigger = true;
+		Sphere(pup, new Vector3(0, 0.5f, 0), 0.5f, true);
 		pup.AddComponent<PUPPickup>();
 		oversee.pupPrefab = Prefab(pup).transform;
 		oversee.deadLeftFist = Prefab(Body("Dead Left Fist"));
@@ -62,9 +61,7 @@ public static class Arena
 		snitch.AddComponent<SnitchFollowPlayer>().target = player.transform;
 		GameObject shoveBall = new GameObject("Shove Ball");
 		shoveBall.transform.position = new Vector3(20, 0, 0);
-		Collider shove = shoveBall.AddComponent<Collider>();
-		shove.radius = 3;
-		shove.isTrigger = true;
+		Sphere(shoveBall, new Vector3(0, 0, 0), 3, true);
 		shoveBall.AddComponent<AIShoveBall>();
 
 		Host.LoadScene();
@@ -118,15 +115,12 @@ public static class Arena
 	{
 		GameObject root = new GameObject(name) { tag = tag };
 		root.AddComponent<Rigidbody>();
-		Collider body = root.AddComponent<Collider>();
-		body.center = new Vector3(0, 1, 0);
-		body.radius = 0.9f;
+		Sphere(root, new Vector3(0, 1, 0), 0.9f, false);
 		root.AddComponent<AudioSource>();
 		foreach (string fist in new[] { "LeftFist", "RightFist" })
 		{
 			GameObject hit = Child(Child(root, fist, new Vector3(0, 1.2f, 0.5f)), "Collider", new Vector3(0, 0, 0));
-			hit.AddComponent<Collider>().radius = 0.35f;
-			hit.GetComponent<Collider>().isTrigger = true;
+			Sphere(hit, new Vector3(0, 0, 0), 0.35f, true);
 			hit.AddComponent<FistPunch>();
 		}
 		GameObject torso = Child(root, "Torso", new Vector3(0, 1, 0));
@@ -141,10 +135,7 @@ public static class Arena
 			Clips(control);
 			root.AddComponent<PlayerPunchable>();
 			GameObject range = Child(root, "Range", new Vector3(0, 0, 0));
-			Collider reach = range.AddComponent<Collider>();
-			reach.center = new Vector3(0, 1, 0);
-			reach.radius = 2.5f;
-			reach.isTrigger = true;
+			Sphere(range, new Vector3(0, 1, 0), 2.5f, true);
 			range.AddComponent<PlayerDisplayTarget>();
 		}
 		else
@@ -165,6 +156,14 @@ public static class Arena
 		child.transform.parent = parent.transform;
 		child.transform.localPosition = localPosition;
 		return child;
+	}
+
+	private static void Sphere(GameObject go, Vector3 center, float radius, bool isTrigger)
+	{
+		Collider sphere = go.AddComponent<Collider>();
+		sphere.center = center;
+		sphere.radius = radius;
+		sphere.isTrigger = isTrigger;
 	}
 
 	private static GameObject Body(string name)

@@ -14,21 +14,19 @@ namespace Boo.Lang.Runtime
 		/// <summary>Calls the method of that name whose parameters take the arguments.</summary>
 		public static object Invoke(object target, string name, object[] args)
 		{
-			MethodInfo[] candidates = target.GetType().GetMethods(Members)
-				.Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == args.Length).ToArray();
-			MethodInfo method = candidates.FirstOrDefault(m => m.GetParameters().Select((p, i) => args[i] == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(args[i])).All(fits => fits))
-				?? candidates.FirstOrDefault(m => m.GetParameters().All(p => IsNumber(p.ParameterType)) && args.All(IsNumber));
+			MethodInfo method = target.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition
+				&& m.GetParameters().Length == args.Length
+				&& m.GetParameters().Select((p, i) => args[i] == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(args[i])).All(fits => fits));
 			if (method == null) throw new MissingMethodException(target.GetType().Name, name);
-			ParameterInfo[] parameters = method.GetParameters();
-			return Call(method, target, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
+			return Call(method, target, args);
 		}
 
 		/// <summary>Sets a property or a field.</summary>
 		public static object SetProperty(object target, string name, object value)
 		{
 			PropertyInfo property = target.GetType().GetProperty(name, Members);
-			if (property != null && property.CanWrite) property.SetValue(target, Convert(value, property.PropertyType));
-			else Field(target, name).SetValue(target, Convert(value, Field(target, name).FieldType));
+			if (property != null && property.CanWrite) property.SetValue(target, value);
+			else Field(target, name).SetValue(target, value);
 			return value;
 		}
 
@@ -102,11 +100,6 @@ namespace Boo.Lang.Runtime
 			FieldInfo field = target.GetType().GetField(name, Members);
 			if (field == null) throw new MissingMemberException(target.GetType().Name, name);
 			return field;
-		}
-
-		private static object Convert(object value, Type type)
-		{
-			return value != null && !type.IsInstanceOfType(value) && IsNumber(value) ? System.Convert.ChangeType(value, type) : value;
 		}
 
 		private static object Call(MethodInfo method, object target, object[] args)

@@ -49,10 +49,7 @@ namespace UnityEngine
 		public static void MakePrefab(GameObject root)
 		{
 			foreach (GameObject go in Tree(root))
-			{
-				go.isPrefab = true;
 				scene.Remove(go);
-			}
 		}
 
 		/// <summary>Wakes every script of the scene, as loading it does.</summary>
@@ -132,7 +129,7 @@ namespace UnityEngine
 					yield return go;
 		}
 
-		private static IEnumerable<T> Live<T>() where T : Component
+		private static List<T> Live<T>() where T : Component
 		{
 			return scene.Where(go => go && go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToList();
 		}
@@ -213,7 +210,7 @@ namespace UnityEngine
 		/// </summary>
 		private static void Triggers()
 		{
-			List<Collider> colliders = Live<Collider>().ToList();
+			List<Collider> colliders = Live<Collider>();
 			Vector3[] centers = colliders.Select(c => c.transform.position + c.transform.rotation * c.center).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public bool active = true;
 		public readonly Transform transform;
 		internal readonly List<Component> components = new List<Component>();
-		internal bool isPrefab;
 
 		/// <summary>A new object joins the loaded scene; Host.MakePrefab takes it out again.</summary>
 		public GameObject(string name) : this()
