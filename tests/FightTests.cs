@@ -26,6 +26,8 @@ public class FightTests
 		Play.Frames(1, "j");
 		Play.Frames(40);
 		Assert.Equal(92, Health(enemy));
+		// Knocked back: a watcher only backs off about half as far on its own.
+		Assert.True(Vector3.Distance(enemy.transform.position, Play.Player.transform.position) > 3);
 		Assert.Equal(0.92f, bar.localScale.x, 4);
 		Assert.NotNull(GameObject.Find("Damage Ball"));
 		Assert.InRange(Play.World.velocityPercentFull, 0.06f, 0.08f);
@@ -123,6 +125,7 @@ public class FightTests
 		Assert.Equal(0.05f, Play.World.blockBaseline);
 		GameObject fist = GameObject.Find("Dead Left Fist");
 		Assert.NotNull(fist);
+		Assert.True(fist.rigidbody.velocity.magnitude > 1);
 		Assert.Equal(fist.rigidbody.velocity.magnitude, GameObject.Find("Dead Right Fist").rigidbody.velocity.magnitude, 3);
 	}
 
