@@ -66,8 +66,7 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += step;
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
-			List<MonoBehaviour> live = scene.Where(go => go && go.activeInHierarchy)
-				.SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
+			List<MonoBehaviour> live = Live<MonoBehaviour>().FindAll(s => s.enabled);
 			foreach (MonoBehaviour s in live.Where(s => !s.mainDone))
 			{
 				s.mainDone = true;
