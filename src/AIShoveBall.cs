@@ -27,7 +27,7 @@ public class AIShoveBall : MonoBehaviour
 			// only pushed.
 			UnityRuntimeServices.Invoke(other.gameObject.GetComponent("CharAnim"), "setRagdoll", new object[]{2f}, typeof(MonoBehaviour));
 		}
-		other.attachedRigidbody.AddForce((direction * shoveForce * Time.time));
+		other.attachedRigidbody.AddForce((direction * shoveForce));
 		other.attachedRigidbody.AddForce(transform.up);
 	}
 

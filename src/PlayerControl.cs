@@ -84,7 +84,7 @@ using Boo.Lang.Runtime;
 		}
 		
 		public virtual void  isTargetingRemove ( Transform targ  ){
-			for (int i = 0; i < isTargeting.length; i++){
+			for (int i = isTargeting.length - 1; i >= 0; i--){
 				if (RuntimeServices.EqualityOperator(targ.GetInstanceID(), RuntimeServices.Invoke(isTargeting[i], "GetInstanceID", new object[0] {}))){
 					isTargeting.RemoveAt(i);
 				}
@@ -214,6 +214,9 @@ using Boo.Lang.Runtime;
 			if ((keyVert != 0) || (keyHoriz != 0)){
 				ipVertical = keyVert;
 				ipHoriztonal = keyHoriz;
+				// The keys now stand in the axes, so the key step below does not move the player twice.
+				keyVert = 0;
+				keyHoriz = 0;
 			}
 			
 			// This is the squared input length. A full diagonal stick (0.7, 0.7) gives about 0.98,
@@ -287,6 +290,7 @@ using Boo.Lang.Runtime;
 			}
 			
 			if (isDashPressed && !(dashFired)){
+				dashFired = true;
 				// Uses real time, so the 0.6-second gap between dashes does not stretch or shrink
 				// with timeScale.
 				if (!(lastDashTime + timeBetweenDashes >= Time.realtimeSinceStartup)){

@@ -221,8 +221,14 @@ public class FightTests
 		Assert.Equal(2, enemy.GetComponent<CharAnim>().isRagdoll, 1);
 		Play.Frames(60);
 		Vector3 away = enemy.transform.position - new Vector3(20, 0, 0);
-		Assert.True(away.magnitude > 4);
+		Assert.True(away.magnitude > 3);
 		Assert.InRange(away.z / away.x, 0.4f, 0.6f);
 		Assert.True(enemy.GetComponent<CharAnim>().inRagdoll());
+		// The push is the same however long the game has run.
+		Play.Frames(180);
+		enemy.transform.position = new Vector3(21, 0, 0.5f);
+		Play.Frames(62);
+		float later = (enemy.transform.position - new Vector3(20, 0, 0)).magnitude;
+		Assert.InRange(later, away.magnitude - 0.3f, away.magnitude + 0.3f);
 	}
 }

@@ -115,8 +115,8 @@ public class HyperspeedTests
 		Transform camera = Play.Camera.transform;
 		Transform target = Play.Player.GetComponent<PlayerControl>().camTarget;
 		Vector3 offset = camera.position - target.position;
-		Play.Frames(60, "w");
-		Play.Frames(60, "d");
+		Play.Frames(120, "w");
+		Play.Frames(120, "d");
 		// The camera's Update runs before the player's, so it catches up a frame later.
 		Play.Frames(1);
 		Assert.True(target.position.magnitude > 3);

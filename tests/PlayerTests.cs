@@ -22,6 +22,8 @@ public class PlayerTests
 		// Standing still keeps the spawn facing.
 		Assert.True(Play.Player.transform.forward.z > 0.99f);
 		float walking = Walked(30, "w");
+		// A key moves the player once a frame, at the walk speed of 2.
+		Assert.Equal(30 * Time.deltaTime * 2 * Play.World.playerSpeed, walking, 3);
 		Transform player = Play.Player.transform;
 		Assert.True(player.position.z > 0.5f && System.Math.Abs(player.position.x) < 0.01f);
 		Assert.True(player.forward.z > 0.99f);
@@ -65,9 +67,11 @@ public class PlayerTests
 		Host.sounds.Clear();
 		Play.Frames(1, "l");
 		Assert.True(anim.isDashing());
-		Play.Frames(34, "l");
+		// Holding the key past the 0.6 s gap dashes once; the next press dashes again.
+		Play.Frames(40, "l");
 		Assert.Single(Host.sounds, s => s.StartsWith("dodge"));
-		Play.Frames(3, "l");
+		Play.Frames(1);
+		Play.Frames(1, "l");
 		Assert.Equal(2, Host.sounds.Count(s => s.StartsWith("dodge")));
 	}
 
@@ -135,6 +139,8 @@ public class PlayerTests
 		PlayerControl control = Play.Player.GetComponent<PlayerControl>();
 		Assert.True(enemy.transform.Find("Targeted").gameObject.active);
 		Assert.Same(enemy.transform, control.returnTarget());
+		// Entered twice, it is listed twice, and leaving clears both.
+		Play.Player.transform.Find("Range").GetComponent<PlayerDisplayTarget>().OnTriggerEnter(enemy.GetComponent<Collider>());
 
 		Play.Frames(1, "j");
 		Play.Frames(30);
