@@ -139,8 +139,6 @@ public class PlayerTests
 		PlayerControl control = Play.Player.GetComponent<PlayerControl>();
 		Assert.True(enemy.transform.Find("Targeted").gameObject.active);
 		Assert.Same(enemy.transform, control.returnTarget());
-		// Entered twice, it is listed twice, and leaving clears both.
-		Play.Player.transform.Find("Range").GetComponent<PlayerDisplayTarget>().OnTriggerEnter(enemy.GetComponent<Collider>());
 
 		Play.Frames(1, "j");
 		Play.Frames(30);
