@@ -150,8 +150,12 @@ public class FightTests
 			// A power-up that lands on the player is picked up at once.
 			drops += Host.sounds.Count(s => s == "pupSound");
 			Host.sounds.Clear();
-			if (GameObject.Find("PowerUp")) drops++;
-			if (GameObject.Find("PowerUp")) Object.Destroy(GameObject.Find("PowerUp"));
+			GameObject dropped = GameObject.Find("PowerUp");
+			if (dropped)
+			{
+				drops++;
+				Object.Destroy(dropped);
+			}
 			Play.Frames(1);
 		}
 		Assert.Equal(24, Play.World.numDead);
