@@ -26,10 +26,10 @@ public class AIGlobals : MonoBehaviour
 
 	public virtual void Awake ()
 	{
-		AIStateWatching = (AIStateWatching)((AIStateWatching)transform.GetComponent("AIStateWatching"));
-		AIStateAttacking = (AIStateAttacking)((AIStateAttacking)transform.GetComponent("AIStateAttacking"));
-		AIStateWalkTo = (AIStateWalkTo)((AIStateWalkTo)transform.GetComponent("AIStateWalkTo"));
-		CharAnim = (CharAnim)((CharAnim)transform.GetComponent("CharAnim"));
+		AIStateWatching = (AIStateWatching)transform.GetComponent("AIStateWatching");
+		AIStateAttacking = (AIStateAttacking)transform.GetComponent("AIStateAttacking");
+		AIStateWalkTo = (AIStateWalkTo)transform.GetComponent("AIStateWalkTo");
+		CharAnim = (CharAnim)transform.GetComponent("CharAnim");
 		setWatching();
 		Targeted = transform.Find("Targeted");
 		setNotTargeted();

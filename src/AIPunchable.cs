@@ -175,13 +175,13 @@ public class AIPunchable : MonoBehaviour
 	{
 		thePlayer = GameObject.FindWithTag("Player").transform;
 		theWorld = GameObject.FindWithTag("World").transform;
-		OverseeEnemies = (OverseeEnemies)((OverseeEnemies)theWorld.GetComponent("OverseeEnemies"));
-		AIGlobals = (AIGlobals)((AIGlobals)transform.GetComponent("AIGlobals"));
-		CharAnim = (CharAnim)((CharAnim)GetComponent("CharAnim"));
+		OverseeEnemies = (OverseeEnemies)theWorld.GetComponent("OverseeEnemies");
+		AIGlobals = (AIGlobals)transform.GetComponent("AIGlobals");
+		CharAnim = (CharAnim)GetComponent("CharAnim");
 		leftFist = transform.Find("LeftFist");
 		rightFist = transform.Find("RightFist");
 		torso = transform.Find("Torso");
-		DisplayHealth = (DisplayHealth)((DisplayHealth)torso.GetComponent("DisplayHealth"));
+		DisplayHealth = (DisplayHealth)torso.GetComponent("DisplayHealth");
 	}
 
 	public virtual void Update ()

@@ -38,11 +38,11 @@ public class AIStateAttacking : MonoBehaviour
 		decisionLoopTime += Random.Range((0 - 0.05f), 0.05f);
 		thePlayer = GameObject.FindWithTag("Player").transform;
 		theWorld = GameObject.FindWithTag("World").transform;
-		OverseeEnemies = (OverseeEnemies)((OverseeEnemies)theWorld.GetComponent("OverseeEnemies"));
-		PlayerControl = (PlayerControl)((PlayerControl)thePlayer.GetComponent("PlayerControl"));
-		PlayerAnim = (CharAnim)((CharAnim)thePlayer.GetComponent("CharAnim"));
-		CharAnim = (CharAnim)((CharAnim)GetComponent("CharAnim"));
-		AIGlobals = (AIGlobals)((AIGlobals)GetComponent("AIGlobals"));
+		OverseeEnemies = (OverseeEnemies)theWorld.GetComponent("OverseeEnemies");
+		PlayerControl = (PlayerControl)thePlayer.GetComponent("PlayerControl");
+		PlayerAnim = (CharAnim)thePlayer.GetComponent("CharAnim");
+		CharAnim = (CharAnim)GetComponent("CharAnim");
+		AIGlobals = (AIGlobals)GetComponent("AIGlobals");
 		blockSwitchTimeLast = Time.time;
 		AIGlobals.startNotBlocking();
 	}

@@ -17,9 +17,9 @@ public class AIStateWalkTo : MonoBehaviour
 	{
 		thePlayer = GameObject.FindWithTag("Player").transform;
 		theWorld = GameObject.FindWithTag("World").transform;
-		OverseeEnemies = (OverseeEnemies)((OverseeEnemies)theWorld.GetComponent("OverseeEnemies"));
-		CharAnim = (CharAnim)((CharAnim)GetComponent("CharAnim"));
-		AIGlobals = (AIGlobals)((AIGlobals)GetComponent("AIGlobals"));
+		OverseeEnemies = (OverseeEnemies)theWorld.GetComponent("OverseeEnemies");
+		CharAnim = (CharAnim)GetComponent("CharAnim");
+		AIGlobals = (AIGlobals)GetComponent("AIGlobals");
 		// Entering this state always drops any block.
 		AIGlobals.setNotBlocking();
 	}

@@ -160,7 +160,7 @@ using Boo.Lang.Runtime;
 			
 			// Pins the player to the ground plane every frame, after any physics lift from being
 			// hit.
-			transform.position = (new Vector3(transform.position.x, ((float)0), transform.position.z));
+			transform.position = (new Vector3(transform.position.x, 0, transform.position.z));
 			
 			float ipVertical = Input.GetAxisRaw("Vertical");
 			float ipHoriztonal = Input.GetAxisRaw("Horizontal");
@@ -334,14 +334,14 @@ using Boo.Lang.Runtime;
 		
 		// Returns the X,Z components of a vector with Y zeroed out.
 		public virtual Vector3  flatten ( Vector3 toFlatten  ){
-			Vector3 flattened = new Vector3(toFlatten.x, ((float)0), toFlatten.z);
+			Vector3 flattened = new Vector3(toFlatten.x, 0, toFlatten.z);
 			return flattened;
 		}
 		
 		public virtual void  faceSomewhere (){
 			// Looks at a point one step further along the last movement. When the player has not
 			// moved since lastPosition was saved, the look target is the player's own position.
-			transform.LookAt(((Vector3)((transform.position) + ((transform.position) - (lastPosition)))));
+			transform.LookAt(((transform.position) + ((transform.position) - (lastPosition))));
 		}
 	}
 	
@@ -427,7 +427,7 @@ using Boo.Lang.Runtime;
 		
 		private Transform torso;
 		
-		private Vector3 targetPos = new Vector3(((float)0), ((float)0), ((float)0));
+		private Vector3 targetPos = new Vector3(0, 0, 0);
 		
 		/// <summary>
 		/// Ring buffer of the last eight hit ids. It starts filled with zeros, so an id of 0 always
@@ -463,8 +463,8 @@ using Boo.Lang.Runtime;
 				CharAnim.setRagdoll(0.3f);
 				CharAnim.doAnim(3);
 				// Knocks the player 6 units per second backward and 2 units per second upward.
-				rigidbody.velocity = (((Vector3)(rigidbody.velocity)) - transform.forward * 6);
-				float yVel = ((Vector3)(rigidbody.velocity)).y + 2;
+				rigidbody.velocity = (rigidbody.velocity - transform.forward * 6);
+				float yVel = rigidbody.velocity.y + 2;
 				Vector3 rigidVec = rigidbody.velocity;
 				rigidVec.y = yVel;
 				rigidbody.velocity = rigidVec;
@@ -480,7 +480,7 @@ using Boo.Lang.Runtime;
 			
 			if (hitBy == 2){
 				PlayerControl.health = PlayerControl.health - uppercutDamage;
-				float yVel = ((Vector3)(rigidbody.velocity)).y + 10;
+				float yVel = rigidbody.velocity.y + 10;
 				Vector3 rigidVec = rigidbody.velocity;
 				rigidVec.y = yVel;
 				rigidbody.velocity = rigidVec;
