@@ -127,46 +127,46 @@ public class AIStateWatching : MonoBehaviour
 
 	public virtual void doWatch()
 	{
-		Vector3 vector = flat(transform.position);
-		Vector3 vector2 = flat(thePlayer.transform.position);
-		float num = Vector3.Distance(vector, vector2);
+		Vector3 myFlatPos = flat(transform.position);
+		Vector3 playerFlatPos = flat(thePlayer.transform.position);
+		float distance = Vector3.Distance(myFlatPos, playerFlatPos);
 		// Unit vector from the player toward this enemy on the ground plane.
-		Vector3 vector3 = (vector - vector2) / num;
-		if (num > maxDist)
+		Vector3 awayFromPlayer = (myFlatPos - playerFlatPos) / distance;
+		if (distance > maxDist)
 		{
 			// Resetting the drift target to the current spot makes drifting resume from where the
 			// retreat or approach ended.
-			targetPos = vector;
-			vector3.y = 0f;
+			targetPos = myFlatPos;
+			awayFromPlayer.y = 0f;
 			// Too far away, so step toward the player directly rather than by force.
-			transform.position -= rangedSpeed * vector3 * Time.deltaTime;
+			transform.position -= rangedSpeed * awayFromPlayer * Time.deltaTime;
 		}
-		else if (num < minDist)
+		else if (distance < minDist)
 		{
-			targetPos = vector;
-			vector3.y = 0f;
-			transform.position += rangedSpeed * vector3 * Time.deltaTime;
+			targetPos = myFlatPos;
+			awayFromPlayer.y = 0f;
+			transform.position += rangedSpeed * awayFromPlayer * Time.deltaTime;
 		}
 		else
 		{
-			targetPos.x += UnityEngine.Random.Range(0f - driftSpeed, driftSpeed) * Time.deltaTime;
-			targetPos.z += UnityEngine.Random.Range(0f - driftSpeed, driftSpeed) * Time.deltaTime;
+			targetPos.x += UnityEngine.Random.Range(-driftSpeed, driftSpeed) * Time.deltaTime;
+			targetPos.z += UnityEngine.Random.Range(-driftSpeed, driftSpeed) * Time.deltaTime;
 			// Force is 100 per unit of offset, capped at 100, so any offset past 1 unit pulls at
 			// full strength.
-			Vector3 vector4 = (targetPos - vector) * forceScalar;
-			if (vector4.magnitude > maxForce)
+			Vector3 force = (targetPos - myFlatPos) * forceScalar;
+			if (force.magnitude > maxForce)
 			{
-				vector4 = vector4.normalized * maxForce;
+				force = force.normalized * maxForce;
 			}
-			GetComponent<Rigidbody>().AddForce(vector4);
-			Vector3 vector5 = flat(GetComponent<Rigidbody>().velocity);
-			if (vector5.magnitude > maxSpeed)
+			GetComponent<Rigidbody>().AddForce(force);
+			Vector3 flatVelocity = flat(GetComponent<Rigidbody>().velocity);
+			if (flatVelocity.magnitude > maxSpeed)
 			{
 				// Soft speed limit: only a tenth of the excess survives, e.g. speed 5 with
 				// maxSpeed 2 becomes 2 + 3/10 = 2.3.
-				Vector3 vector6 = vector5.normalized * (maxSpeed + (vector5.magnitude - maxSpeed) / 10f);
+				Vector3 limitedVelocity = flatVelocity.normalized * (maxSpeed + (flatVelocity.magnitude - maxSpeed) / 10f);
 				// Keep vertical velocity so gravity and jumps are unaffected.
-				GetComponent<Rigidbody>().velocity = new Vector3(vector6.x, GetComponent<Rigidbody>().velocity.y, vector6.z);
+				GetComponent<Rigidbody>().velocity = new Vector3(limitedVelocity.x, GetComponent<Rigidbody>().velocity.y, limitedVelocity.z);
 			}
 		}
 	}
