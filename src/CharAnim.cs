@@ -296,9 +296,7 @@ public bool isDoing(int anim) {
 /// knockdown, movement is held.
 /// </summary>
 public bool dontMove() {
-	bool k = true;
-	// k is just true, so this tests that isAnim is set.
-	if ((animCurr > 2 && animCurr < 7 && isAnim == k) || inRagdoll()) return true; else return false;
+	if ((animCurr > 2 && animCurr < 7 && isAnim) || inRagdoll()) return true; else return false;
 }
 
 public void setRagdoll(float tme) {

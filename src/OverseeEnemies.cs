@@ -150,8 +150,7 @@ public class OverseeEnemies : MonoBehaviour
 	public virtual void decreasePlayerVelocity(float v) { if (!inHyperspeed) velocityPercentFull = velocityPercentFull * (1 - v); }
 	public virtual void FillWorldWithBaddies() {
 		Vector3 spawnPos = default(Vector3);
-		int i = default(int);
-		for (i = 0; (i < numBaddies); i = i + 1) {
+		for (int i = 0; (i < numBaddies); i = i + 1) {
 			while (true) {
 				// Rejection sampling: draw from the square of half-width spawnMaxDist (50) and
 				// keep only points closer than minDist (30) to the origin, so every enemy starts
@@ -297,9 +296,8 @@ public class OverseeEnemies : MonoBehaviour
 	/// provisional increments made by shouldIBeAttacker.
 	/// </summary>
 	public virtual void updateNumEnemiesInRing() {
-		int i = default(int);
 		numEnemiesInRing = 0;
-		for (i = 0; (i < EnemyArray.length); i = i + 1) {
+		for (int i = 0; (i < EnemyArray.length); i = i + 1) {
 			if (RuntimeServices.ToBool(isAliveArray[i]) && !RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(AIGlobalsArray[i], "isWatching"))) {
 				numEnemiesInRing = numEnemiesInRing + 1;
 			}
@@ -311,9 +309,8 @@ public class OverseeEnemies : MonoBehaviour
 	/// the difficulty twice.
 	/// </summary>
 	public virtual void updateNumDead() {
-		int i = default(int);
 		numDead = 0;
-		for (i = 0; (i < isAliveArray.length); i = i + 1) {
+		for (int i = 0; (i < isAliveArray.length); i = i + 1) {
 			if (!RuntimeServices.ToBool(isAliveArray[i])) {
 				numDead = numDead + 1;
 			}
@@ -424,24 +421,20 @@ public class OverseeEnemies : MonoBehaviour
 		object fist;
 		object leftBody;
 		fist = Instantiate(deadLeftFist, PosLeftFist, RotLeftFist);
-		Vector3 leftVelocity = VelAll;
 		// The rigidbody is reached through runtime property access, and the change is written back
 		// with PropagateValueTypeChanges so the assignment is not lost on a value copy.
 		leftBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(leftBody, "velocity", leftVelocity);
+		RuntimeServices.SetProperty(leftBody, "velocity", VelAll);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", leftBody) });
-		Vector3 leftSpin = RotVel;
 		object leftSpinBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(leftSpinBody, "angularVelocity", leftSpin);
+		RuntimeServices.SetProperty(leftSpinBody, "angularVelocity", RotVel);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", leftSpinBody) });
 		fist = Instantiate(deadRightFist, PosRightFist, RotRightFist);
-		Vector3 rightVelocity = VelAll;
 		object rightBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(rightBody, "velocity", rightVelocity);
+		RuntimeServices.SetProperty(rightBody, "velocity", VelAll);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", rightBody) });
-		Vector3 rightSpin = RotVel;
 		object rightSpinBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(rightSpinBody, "angularVelocity", rightSpin);
+		RuntimeServices.SetProperty(rightSpinBody, "angularVelocity", RotVel);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", rightSpinBody) });
 	}
 
@@ -451,22 +444,18 @@ public class OverseeEnemies : MonoBehaviour
 		object fist;
 		object leftBody;
 		fist = Instantiate(deadLeftFistPlr, PosLeftFist, RotLeftFist);
-		Vector3 leftVelocity = VelAll;
 		leftBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(leftBody, "velocity", leftVelocity);
+		RuntimeServices.SetProperty(leftBody, "velocity", VelAll);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", leftBody) });
-		Vector3 leftSpin = RotVel;
 		object leftSpinBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(leftSpinBody, "angularVelocity", leftSpin);
+		RuntimeServices.SetProperty(leftSpinBody, "angularVelocity", RotVel);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", leftSpinBody) });
 		fist = Instantiate(deadRightFistPlr, PosRightFist, RotRightFist);
-		Vector3 rightVelocity = VelAll;
 		object rightBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(rightBody, "velocity", rightVelocity);
+		RuntimeServices.SetProperty(rightBody, "velocity", VelAll);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", rightBody) });
-		Vector3 rightSpin = RotVel;
 		object rightSpinBody = UnityScript.Lang.UnityRuntimeServices.GetProperty(fist, "rigidbody");
-		RuntimeServices.SetProperty(rightSpinBody, "angularVelocity", rightSpin);
+		RuntimeServices.SetProperty(rightSpinBody, "angularVelocity", RotVel);
 		UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(fist, "rigidbody", rightSpinBody) });
 	}
 

@@ -334,8 +334,7 @@ using Boo.Lang.Runtime;
 		
 		// Returns the X,Z components of a vector with Y zeroed out.
 		public virtual Vector3  flatten ( Vector3 toFlatten  ){
-			Vector3 flattened = new Vector3(toFlatten.x, 0, toFlatten.z);
-			return flattened;
+			return new Vector3(toFlatten.x, 0, toFlatten.z);
 		}
 		
 		public virtual void  faceSomewhere (){
