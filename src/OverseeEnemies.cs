@@ -363,44 +363,44 @@ public class OverseeEnemies : MonoBehaviour
 	/// across the arena. It uses scaled Time.time, and no attack starts in hyperspeed.
 	/// </summary>
 	public virtual int shouldIAttack() {
-		int i;
+		int attack;
 		if (!((timeLastAttack + attackFrequency) >= Time.time) && !inHyperspeed) {
 			timeLastAttack = Time.time;
 			// The integer Range excludes its maximum, so this returns 1, 2 or 3. 0 means do not
 			// attack.
-			i = UnityEngine.Random.Range(1, 4);
+			attack = UnityEngine.Random.Range(1, 4);
 		}
 		else {
-			i = 0;
+			attack = 0;
 		}
-		return i;
+		return attack;
 	}
 
 	public virtual bool shouldIBeAttacker() {
-		bool z;
+		bool admitted;
 		if (numEnemiesInRing < targetNumEnemiesInRing) {
 			// Counted at once so that later callers in the same frame see the seat as taken and
 			// the ring does not overfill.
 			numEnemiesInRing = numEnemiesInRing + 1;
-			z = true;
+			admitted = true;
 		}
 		else {
-			z = false;
+			admitted = false;
 		}
-		return z;
+		return admitted;
 	}
 
 	public virtual bool shouldIBeEvilAttacker() {
-		bool z;
+		bool admitted;
 		if (needEvil > 0) {
 			// Each pending evil request is granted to exactly one caller.
 			needEvil = needEvil - 1;
-			z = true;
+			admitted = true;
 		}
 		else {
-			z = false;
+			admitted = false;
 		}
-		return z;
+		return admitted;
 	}
 
 	/// <summary>

@@ -163,7 +163,7 @@ using Boo.Lang.Runtime;
 			transform.position = (new Vector3(transform.position.x, 0, transform.position.z));
 			
 			float ipVertical = Input.GetAxisRaw("Vertical");
-			float ipHoriztonal = Input.GetAxisRaw("Horizontal");
+			float ipHorizontal = Input.GetAxisRaw("Horizontal");
 			bool isJabPressed = Input.GetButton("Jab");
 			bool isHookPressed = Input.GetButton("Hook");
 			bool isBlockPressed = Input.GetButton("Block");
@@ -213,7 +213,7 @@ using Boo.Lang.Runtime;
 			// Any held movement key replaces both axis readings, not just the matching one.
 			if ((keyVert != 0) || (keyHoriz != 0)){
 				ipVertical = keyVert;
-				ipHoriztonal = keyHoriz;
+				ipHorizontal = keyHoriz;
 				// The keys now stand in the axes, so the key step below does not move the player twice.
 				keyVert = 0;
 				keyHoriz = 0;
@@ -221,7 +221,7 @@ using Boo.Lang.Runtime;
 			
 			// This is the squared input length. A full diagonal stick (0.7, 0.7) gives about 0.98,
 			// one full axis gives 1, and a half push gives 0.25.
-			float inputVelocity = ipVertical * ipVertical + ipHoriztonal * ipHoriztonal;
+			float inputVelocity = ipVertical * ipVertical + ipHorizontal * ipHorizontal;
 			
 			// faceBlock is true only when the input is pushed strongly, above roughly 0.89 in
 			// length.
@@ -302,7 +302,7 @@ using Boo.Lang.Runtime;
 				dashFired = false;
 			}
 			
-			if ((ipVertical != 0) || (ipHoriztonal != 0) || (keyVert != 0) || (keyHoriz != 0)){
+			if ((ipVertical != 0) || (ipHorizontal != 0) || (keyVert != 0) || (keyHoriz != 0)){
 				// Both points are flattened so the camera's height does not tilt the movement
 				// direction.
 				Vector3 cameraOffset = flatten(MainCamera.transform.position);
@@ -325,7 +325,7 @@ using Boo.Lang.Runtime;
 				// Saved before moving, so faceSomewhere looks along this frame's step.
 				lastPosition = transform.position;
 				
-				transform.position = (transform.position + ((ipHoriztonal * runSpeed) * Time.deltaTime * strafeDir * OverseeEnemies.playerSpeed) + ((ipVertical * runSpeed) * Time.deltaTime * dirToTarget * OverseeEnemies.playerSpeed));
+				transform.position = (transform.position + ((ipHorizontal * runSpeed) * Time.deltaTime * strafeDir * OverseeEnemies.playerSpeed) + ((ipVertical * runSpeed) * Time.deltaTime * dirToTarget * OverseeEnemies.playerSpeed));
 				transform.position = (transform.position + ((keyHoriz * runSpeed) * Time.deltaTime * strafeDir * OverseeEnemies.playerSpeed) + ((keyVert * runSpeed) * Time.deltaTime * dirToTarget * OverseeEnemies.playerSpeed));
 			}
 			
