@@ -35,7 +35,7 @@ public class AIStateAttacking : MonoBehaviour
 	{
 		// Spreads the decision interval over 0.15 to 0.25 s. Each Awake, including reruns from
 		// AIGlobals.setAI, adds another offset.
-		decisionLoopTime += Random.Range((0 - 0.05f), 0.05f);
+		decisionLoopTime += Random.Range(-0.05f, 0.05f);
 		thePlayer = GameObject.FindWithTag("Player").transform;
 		theWorld = GameObject.FindWithTag("World").transform;
 		OverseeEnemies = (OverseeEnemies)theWorld.GetComponent("OverseeEnemies");
@@ -74,14 +74,14 @@ public class AIStateAttacking : MonoBehaviour
 		} else {
 			if (distance > outerRange) {
 				transform.position -= (walkSpeed * awayFromPlayer * Time.deltaTime * speedModifier * OverseeEnemies.enemySpeed);
-				velIO = (0 - maxVelIO);
+				velIO = -maxVelIO;
 			} else if (distance < innerRange) {
 				transform.position += (walkSpeed * awayFromPlayer * Time.deltaTime * speedModifier * OverseeEnemies.enemySpeed);
 				velIO = maxVelIO;
 			} else {
-				velIO += Random.Range((0 - 0.05f), 0.05f);
+				velIO += Random.Range(-0.05f, 0.05f);
 				velIO = limiter(velIO, maxVelIO);
-				velAround += Random.Range((0 - 0.05f), 0.05f);
+				velAround += Random.Range(-0.05f, 0.05f);
 				velAround = limiter(velAround, maxVelAround);
 				// Perpendicular to awayFromPlayer in the ground plane, so velAround circles the
 				// player.

@@ -93,7 +93,7 @@ using Boo.Lang.Runtime;
 		
 		public virtual bool  hasTarget (){
 			// True when at least one enemy is in the list.
-			return (isTargeting.length <= 0 ? 0 : 1) != 0;
+			return isTargeting.length > 0;
 		}
 		
 		// Returns the first targeted enemy, or null when no enemy is targeted.
