@@ -214,9 +214,6 @@ using Boo.Lang.Runtime;
 			if ((keyVert != 0) || (keyHoriz != 0)){
 				ipVertical = keyVert;
 				ipHorizontal = keyHoriz;
-				// The keys now stand in the axes, so the key step below does not move the player twice.
-				keyVert = 0;
-				keyHoriz = 0;
 			}
 			
 			// This is the squared input length. A full diagonal stick (0.7, 0.7) gives about 0.98,
@@ -326,7 +323,6 @@ using Boo.Lang.Runtime;
 				lastPosition = transform.position;
 				
 				transform.position = (transform.position + ((ipHorizontal * runSpeed) * Time.deltaTime * strafeDir * OverseeEnemies.playerSpeed) + ((ipVertical * runSpeed) * Time.deltaTime * dirToTarget * OverseeEnemies.playerSpeed));
-				transform.position = (transform.position + ((keyHoriz * runSpeed) * Time.deltaTime * strafeDir * OverseeEnemies.playerSpeed) + ((keyVert * runSpeed) * Time.deltaTime * dirToTarget * OverseeEnemies.playerSpeed));
 			}
 			
 			faceSomewhere();
